@@ -91,7 +91,7 @@ namespace welrara
 			        winningOdds = 0;
 			    } else if(slotgame.mode == Slotgame.Mode.WINTEST_LOSS) {
 			        winningOdds = 10000;
-			    }else if(this.currentResult.ladderState == LadderResult.LadderState.INIT) {
+			    }else if(this.currentResult.ladderState == LadderResult.LadderState.INITIAL) {
 					// Position of the stake between the two neighbouring levels. For a stake of 20
 					// between 15 and 30 it is 0.333, so the chance of falling is 6666.
 					var relativeAlternatingStakeDiff = (float)(this.currentStake - this.currentResult.alternatingLowerValue) /
@@ -117,10 +117,10 @@ namespace welrara
 				LadderResult.ProgressType progressType;
 				if(this.currentResult.ladderState == LadderResult.LadderState.PLAYOFF) {
 					progressType = LadderResult.ProgressType.RAISED_BY_PLAYOFF;
-				} else if(this.currentResult.ladderState == LadderResult.LadderState.INIT
+				} else if(this.currentResult.ladderState == LadderResult.LadderState.INITIAL
 					&& this.currentResult.alternatingHigherLevel == destinatedLevelId) {
 					progressType = LadderResult.ProgressType.INIT_RAISED;
-				} else if(this.currentResult.ladderState == LadderResult.LadderState.INIT
+				} else if(this.currentResult.ladderState == LadderResult.LadderState.INITIAL
 					&& this.currentResult.alternatingLowerLevel == destinatedLevelId) {
 					progressType = LadderResult.ProgressType.INIT_FALLEN;
 				} else if(this.currentResult.currentLevel > destinatedLevelId) {

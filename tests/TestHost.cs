@@ -1,0 +1,88 @@
+// Shared test helper: starts a scene in a fresh engine world, with the server stand-in behind
+// http_proxy for online runs, and runs the example host's typed commands.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection {}
+
+public static class TestHost
+{
+	static Process msServer;
+	static string msDataFolder;
+
+	// The last test's data folder and the server go when the test process ends.
+	static TestHost()
+	{
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => {
+			if(msServer != null) {
+				msServer.Kill();
+			}
+			if(msDataFolder != null) {
+				Directory.Delete(msDataFolder, true);
+			}
+		};
+	}
+
+	public static void Start(string scene, bool online)
+	{
+		if(online && msServer == null) {
+			StartServer();
+		}
+		string old = msDataFolder;
+		msDataFolder = Path.Combine(Path.GetTempPath(), "enginetest_" + Guid.NewGuid().ToString("N"));
+		EngineHost.Reset(msDataFolder, 800, 480, online);
+		if(old != null) {
+			Directory.Delete(old, true);
+		}
+		Program.RegisterScenes();
+		EngineHost.LoadScene(scene);
+		EngineHost.RunFrame();
+	}
+
+	public static string Run(string command)
+	{
+		return Program.Execute(command);
+	}
+
+	static void StartServer()
+	{
+		string root = AppContext.BaseDirectory;
+		while(!File.Exists(Path.Combine(root, "stubs", "server", "server.py"))) {
+			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+		}
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+
+		ProcessStartInfo info = new ProcessStartInfo("python3", "stubs/server/server.py " + port);
+		info.WorkingDirectory = root;
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		msServer = Process.Start(info);
+		msServer.BeginOutputReadLine();
+		msServer.BeginErrorReadLine();
+
+		for(int i = 0; ; i++) {
+			try {
+				using(TcpClient c = new TcpClient()) {
+					c.Connect(IPAddress.Loopback, port);
+				}
+				break;
+			} catch(SocketException) {
+				if(msServer.HasExited || i == 200) {
+					throw new InvalidOperationException("the server stand-in did not start on port " + port);
+				}
+				Thread.Sleep(50);
+			}
+		}
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+	}
+}
