@@ -75,8 +75,7 @@ public static class Program
 		EngineHost.RegisterScene("LOADER", LoaderScene.Build);
 		EngineHost.RegisterScene("KIOSK", KioskScene.Build);
 		EngineHost.RegisterScene("welrara", WelraraScene.Build);
-		// LEAD: register helper F's scene for BririvanLoadGameScript here (build index 3), e.g.
-		// EngineHost.RegisterScene("NAME", LoaderScene.BuildLoadGame);
+		EngineHost.RegisterScene("LOADGAME", LoaderScene.BuildLoadGame);
 	}
 
 	// Runs one typed command and returns what it prints.

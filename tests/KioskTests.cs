@@ -31,13 +31,11 @@ public class KioskTests
 		return Do("wait " + (online ? 6 : 5));
 	}
 
-	static string Swipe(int pages)
+	static void Swipe(int pages)
 	{
-		string log = "";
 		for(int i = 0; i < pages; i++) {
-			log += Do("drag 600 240 100 240", "wait 0.8");
+			Do("drag 600 240 100 240", "wait 0.8");
 		}
-		return log;
 	}
 
 	// The box that main counts as current, as the screen shows it: in front of the camera.

@@ -8,9 +8,7 @@ public static class SoomlaManagerScript
 	}
 
 	public static bool BuyItem ( string itemId ){
-		bool bought = Store.Billing.Buy(itemId);
-		Debug.Log("store: buy " + itemId + (bought ? " done" : " not paid"));
-		return bought;
+		return Store.Billing.Buy(itemId);
 	}
 
 	public static void RestoreTransactions ( bool silentFlag ){

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -140,7 +139,8 @@ namespace UnityEngine
 		void Kill()
 		{
 			foreach (Transform c in mTransform.mChildren.ToArray())
-				c.gameObject.Kill();
+				if (c)
+					c.gameObject.Kill();
 			Component[] cs = mComponents.ToArray();
 			for (int i = cs.Length - 1; i >= 0; i--)
 				if (cs[i])

@@ -59,8 +59,11 @@ namespace UnityEngine
 		static Object Copy(Object original, Vector3? position, Quaternion rotation)
 		{
 			GameObject go = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (go == null)
-				return (Object)original.MemberwiseClone();
+			if (go == null) {
+				Object o = (Object)original.MemberwiseClone();
+				o.name = original.name + "(Clone)";
+				return o;
+			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			EngineHost.msBuilding++;
 			GameObject copy = CopyTree(go, map);

@@ -13,25 +13,27 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent { get { return mParent; } set { SetParent(value); } }
-
-		public void SetParent(Transform p)
+		// The world position, rotation and scale stay as they are.
+		public Transform parent
 		{
-			Vector3 pos = position, scale = lossyScale;
-			Quaternion rot = rotation;
-			if (mParent != null)
-				mParent.mChildren.Remove(this);
-			mParent = p;
-			if (p != null) {
-				p.mChildren.Add(this);
-				if (p.gameObject.mAsset)
-					EngineHost.MakeAsset(gameObject);
+			get { return mParent; }
+			set {
+				Vector3 pos = position, scale = lossyScale;
+				Quaternion rot = rotation;
+				if (mParent != null)
+					mParent.mChildren.Remove(this);
+				mParent = value;
+				if (value != null) {
+					value.mChildren.Add(this);
+					if (value.gameObject.mAsset)
+						EngineHost.MakeAsset(gameObject);
+				}
+				position = pos;
+				rotation = rot;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+				localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+				EngineHost.WakeTree(gameObject);
 			}
-			position = pos;
-			rotation = rot;
-			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-			localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
-			EngineHost.WakeTree(gameObject);
 		}
 
 		public Vector3 position
