@@ -14,17 +14,7 @@ public class KioskGamesTests
 
 	static string Do(params string[] commands)
 	{
-		StringWriter log = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(log);
-		try {
-			foreach(string c in commands) {
-				log.Write(TestHost.Run(c));
-			}
-		} finally {
-			Console.SetOut(old);
-		}
-		return log.ToString();
+		return TestHost.Log(commands);
 	}
 
 	// The kiosk online, turned to the GAMES box.

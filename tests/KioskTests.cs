@@ -9,20 +9,9 @@ using Xunit;
 [Collection("engine")]
 public class KioskTests
 {
-	// Runs the commands and returns what they and the scripts printed.
 	static string Do(params string[] commands)
 	{
-		StringWriter log = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(log);
-		try {
-			foreach(string c in commands) {
-				log.Write(TestHost.Run(c));
-			}
-		} finally {
-			Console.SetOut(old);
-		}
-		return log.ToString();
+		return TestHost.Log(commands);
 	}
 
 	static string Start(bool online)

@@ -62,8 +62,8 @@ public class SlotSceneTests
 		Assert.True(Slotgame.creditMeter.Winning > 0);
 		Assert.Equal(Slotgame.creditMeter.Winning, Shown("WinningDigits"));
 		Assert.Equal(-1, Shown("CreditsDigits"));
-		// the first reel of the win matrix: CHERRY, MERKURSUN, PLUM
-		Assert.Equal(new[] { 2, 7, 4 }, Array.ConvertAll(new[] { "Cell00", "Cell01", "Cell02" }, c => GameObject.Find(c).GetComponent<BririvanSpriteScript>().FrameNr));
+		// the first reel of the win matrix in the window: MERKURSUN, PLUM, CHERRY
+		Assert.Equal(new[] { 7, 4, 2 }, Array.ConvertAll(new[] { "Cell00", "Cell01", "Cell02" }, c => GameObject.Find(c).GetComponent<BririvanSpriteScript>().FrameNr));
 	}
 
 	[Fact]
@@ -251,19 +251,8 @@ public class SlotSceneTests
 	[Fact]
 	public void W14_TrackerEventsOfTheGame()
 	{
-		TextWriter old = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try {
-			TestHost.Start("welrara", false);
-			Run("pause");
-			Run("resume");
-			Run("key Escape");
-			Run("wait 0.3");
-		} finally {
-			Console.SetOut(old);
-		}
-		string text = log.ToString();
+		TestHost.Start("welrara", false);
+		string text = TestHost.Log("pause", "resume", "key Escape", "wait 0.3");
 		Assert.Contains("FlurryAnalytics.logEvent loadingGame {Name=welrara} timed", text);
 		Assert.Contains("FlurryAnalytics.logEvent loadingGame_welrara timed", text);
 		Assert.Contains("FlurryAnalytics.onEndSession", text);

@@ -46,6 +46,22 @@ public static class TestHost
 		EngineHost.RunFrame();
 	}
 
+	// Runs the commands and returns what they and the scripts printed.
+	public static string Log(params string[] commands)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter old = Console.Out;
+		Console.SetOut(log);
+		try {
+			foreach(string c in commands) {
+				log.Write(Run(c));
+			}
+		} finally {
+			Console.SetOut(old);
+		}
+		return log.ToString();
+	}
+
 	public static string Run(string command)
 	{
 		return Program.Execute(command);

@@ -105,7 +105,7 @@ public class GUIgroupScript : MonoBehaviour
 		return item;
 	}
 
-	private IEnumerator loadPicture(Renderer picture, string url)
+	public static IEnumerator loadPicture(Renderer picture, string url)
 	{
 		WWW www = new WWW(url);
 		while (!www.isDone)
@@ -118,7 +118,7 @@ public class GUIgroupScript : MonoBehaviour
 		}
 	}
 
-	private void showPicture(Renderer picture, Texture tex)
+	private static void showPicture(Renderer picture, Texture tex)
 	{
 		if (tex == null)
 			return;

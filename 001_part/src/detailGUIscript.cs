@@ -27,21 +27,7 @@ public class detailGUIscript : MonoBehaviour
 		linkLabel.gameObject.SetActive(textMode);
 		picture.enabled = false;
 		if (!textMode && !string.IsNullOrEmpty(item.imagePath))
-			StartCoroutine(loadPicture(item.imagePath));
-	}
-
-	private IEnumerator loadPicture(string url)
-	{
-		WWW www = new WWW(url);
-		while (!www.isDone)
-			yield return null;
-		if (www.error == null)
-		{
-			Texture2D tex = new Texture2D(4, 4, TextureFormat.ARGB32, false);
-			tex.LoadImage(www.bytes);
-			picture.material.mainTexture = tex;
-			picture.enabled = true;
-		}
+			StartCoroutine(GUIgroupScript.loadPicture(picture, item.imagePath));
 	}
 
 	public virtual void showView()

@@ -12,7 +12,8 @@ namespace welrara
 	{
 		public Slotgame.Mode Mode = Slotgame.Mode.NORMAL;
 		public int InitialCredits = 10000;
-		// One sprite a cell, reel by reel, top to bottom; the frame is the symbol's index below.
+		// One sprite a cell, reel by reel, top to bottom; the frame is the symbol's index below. The
+		// window shows the rows LeftStrategy reads: one below each line position.
 		public BririvanSpriteScript[] ReelCells;
 		public GameObject BlackRedRiskPrefab;
 		public GameObject LadderRiskPrefab;
@@ -90,7 +91,7 @@ namespace welrara
 		{
 			for (int reel = 0; reel < matrix.width; reel++) {
 				for (int row = 0; row < matrix.visibleHeight; row++) {
-					ReelCells[reel * matrix.visibleHeight + row].FrameNr = System.Array.IndexOf(msSymbols, matrix.GetReelsSymbolsAt(reel)[row]);
+					ReelCells[reel * matrix.visibleHeight + row].FrameNr = System.Array.IndexOf(msSymbols, matrix.GetReelsSymbolsAt(reel)[row + 1]);
 				}
 			}
 		}
