@@ -201,6 +201,16 @@ public class KioskTests
 		Assert.Contains("FlurryAnalytics.startSession", log);
 		// The feed has not changed: the kiosk stays as it is.
 		Assert.DoesNotContain("createBoxes", log);
+		// A changed feed reloads the kiosk when it resumes.
+		string feed = Path.Combine(TestHost.ServerData, "news-feed.example", "feed", "news.json");
+		byte[] served = File.ReadAllBytes(feed);
+		try {
+			File.AppendAllText(feed, "\n");
+			Do("pause");
+			Assert.Contains("createBoxes", Do("resume", "wait 4"));
+		} finally {
+			File.WriteAllBytes(feed, served);
+		}
 		log = Do("key Escape");
 		Assert.Contains("FlurryAnalytics.onEndSession", log);
 		Assert.True(EngineHost.QuitRequested);

@@ -15,6 +15,8 @@ public class EngineCollection {}
 public static class TestHost
 {
 	static Process msServer;
+	// The folder the server stand-in serves, set when it starts.
+	public static string ServerData;
 	static string msDataFolder;
 
 	// The last test's data folder and the server go when the test process ends.
@@ -73,6 +75,7 @@ public static class TestHost
 		while(!File.Exists(Path.Combine(root, "stubs", "server", "server.py"))) {
 			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
 		}
+		ServerData = Path.Combine(root, "stubs", "server", "data");
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
 		int port = ((IPEndPoint)l.LocalEndpoint).Port;
