@@ -148,7 +148,6 @@ public class SlotLogicTests
 		Assert.Equal(LadderResult.LadderState.INITIAL, init.ladderState);
 		Assert.Equal(new[] { 5, 7 }, new[] { init.alternatingLowerLevel, init.alternatingHigherLevel });
 		Assert.Null(Slotgame.stateMachine.GetCommandByButton(Command.Button.SOFTKEY));
-		Assert.IsType<InvalidCommandResult>(Press(Command.Type.DIVIDE_RISK));
 		var step = (LadderResult)Press(Command.Type.RISK_BLACK);
 		Assert.Equal(LadderResult.ProgressType.INIT_RAISED, step.progress);
 		AssertMeter(995, 400, State.Type.PLAYING_LADDERRISK);
@@ -159,8 +158,9 @@ public class SlotLogicTests
 		Assert.Equal(new[] { 800, 1200, 2000, 3200, 5200, 8400, 14000 }, values);
 		AssertMeter(995 + 14000, 0, State.Type.PLAYING_SLOTGAME);
 
-		// From 240 a rise reaches the playoff: the win is held at 240 and collect is blocked; the
-		// playoff draw (game rng, seed 1 draws 2486 of 10000) lands on level 7.
+		// From 240 a rise reaches the playoff: the win is held at 240 and collect is off its button;
+		// the playoff draw (game rng, seed 1 draws 2486 of 10000) lands on level 7, and collect (as
+		// the screen takes it, by its type) banks that win.
 		Press(Command.Type.PLAY);
 		Press(Command.Type.CHOOSE_LADDER);
 		game.mode = Slotgame.Mode.WINTEST_LOSS;
@@ -168,14 +168,13 @@ public class SlotLogicTests
 		game.mode = Slotgame.Mode.WINTEST_WIN;
 		Assert.Equal(LadderResult.LadderState.PLAYOFF, ((LadderResult)Press(Command.Type.RISK_BLACK)).ladderState);
 		AssertMeter(14990, 240, State.Type.PLAYING_LADDERRISK);
-		Assert.IsType<InvalidCommandResult>(Press(Command.Type.COLLECT));
+		Assert.Null(Slotgame.stateMachine.GetCommandByButton(Command.Button.START));
 		Slotgame.rng = new Random(1);
 		var raised = (LadderResult)Press(Command.Type.RISK_RED);
 		Assert.Equal(LadderResult.ProgressType.RAISED_BY_PLAYOFF, raised.progress);
 		AssertMeter(14990, 400, State.Type.PLAYING_LADDERRISK);
-		game.mode = Slotgame.Mode.WINTEST_LOSS;
-		Assert.Equal(LadderResult.LadderState.LOSS, ((LadderResult)Press(Command.Type.RISK_RED)).ladderState);
-		AssertMeter(14990, 0, State.Type.PLAYING_SLOTGAME);
+		Press(Command.Type.COLLECT);
+		AssertMeter(15390, 0, State.Type.PLAYING_SLOTGAME);
 
 		// Stake 20 (4 a line) wins 1200, a level of its own: divide steps down to 800, banking 400.
 		Press(Command.Type.CHANGE_STAKE);
@@ -186,9 +185,9 @@ public class SlotLogicTests
 		Assert.Equal(LadderResult.LadderState.NORMAL, ((LadderResult)Press(Command.Type.CHOOSE_LADDER)).ladderState);
 		var divided = (LadderResult)Press(Command.Type.DIVIDE_RISK);
 		Assert.Equal(new[] { 8, 400 }, new[] { divided.currentLevel, divided.GetTotalWin() });
-		AssertMeter(14970 + 400, 800, State.Type.PLAYING_LADDERRISK);
+		AssertMeter(15370 + 400, 800, State.Type.PLAYING_LADDERRISK);
 		Press(Command.Type.COLLECT);
-		AssertMeter(16170, 0, State.Type.PLAYING_SLOTGAME);
+		AssertMeter(16570, 0, State.Type.PLAYING_SLOTGAME);
 	}
 
 	[Fact]

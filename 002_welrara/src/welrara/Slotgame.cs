@@ -81,11 +81,12 @@ namespace welrara
 		}
 		
 		/// <summary>
-		/// A command the current state does not offer, or one its handler turns down, gives an
-		/// InvalidCommandResult.
+		/// A command the current state does not hold, or one its handler turns down, gives an
+		/// InvalidCommandResult. An inactive command of the state still runs: the gamble screens
+		/// take collect by its type, active or not, and only offer the buttons' active commands.
 		/// </summary>
 		public static Result DispatchCommand(Command command) {
-			if (!stateMachine.currentState.GetActiveCommands().Contains(command)) {
+			if (!stateMachine.currentState.commands.Contains(command)) {
 				return new InvalidCommandResult();
 			}
 			Result result = null;
