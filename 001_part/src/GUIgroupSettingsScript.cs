@@ -12,7 +12,6 @@ public class GUIgroupSettingsScript : MonoBehaviour
 	public float rowHeight = 120;
 	public float viewHeight = 480;
 
-	private int _id;
 	private Transform scrollGroup;
 	private float scrollPos;
 
@@ -23,7 +22,6 @@ public class GUIgroupSettingsScript : MonoBehaviour
 
 	public virtual void setID(int id)
 	{
-		_id = id;
 		autoScrollEnd();
 	}
 
