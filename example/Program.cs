@@ -4,11 +4,13 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using welrara;
 
 public static class Program
 {
-	const string Usage = "usage: Example SCENE [--data DIR] [--screen WxH]   (SCENE: LOADER, KIOSK, welrara)";
+	const string Usage = "usage: Example SCENE [--data DIR] [--screen WxH] [--mode MODE]   (SCENE: LOADER, KIOSK, welrara; MODE: NORMAL, WINTEST_WIN, WINTEST_LOSS, WINTEST_FEATURE, WINTEST_FREEGAMES)";
 	const string Commands = "commands: wait S, click NAME, hold NAME S, drag X0 Y0 X1 Y1, key NAME, type TEXT, enter, cancel, pause, resume, dump [NAME], quit";
 
 	static bool msStop;
@@ -27,6 +29,8 @@ public static class Program
 					string[] wh = args[++i].Split('x');
 					width = int.Parse(wh[0]);
 					height = int.Parse(wh[1]);
+				} else if(args[i] == "--mode") {
+					WelraraScene.Mode = Enum.Parse<Slotgame.Mode>(args[++i]);
 				} else if(scene == null) {
 					scene = args[i];
 				} else {
@@ -76,11 +80,34 @@ public static class Program
 		EngineHost.RegisterScene("KIOSK", KioskScene.Build);
 		EngineHost.RegisterScene("welrara", WelraraScene.Build);
 		EngineHost.RegisterScene("LOADGAME", LoaderScene.BuildLoadGame);
+		EngineHost.DumpExtra = Shows;
+	}
+
+	// What the slot scripts show, read off their fields: a visible sprite's frame, the value a
+	// digits display's visible digit sprites spell.
+	static string Shows(Component c)
+	{
+		BririvanSpriteScript sprite = c as BririvanSpriteScript;
+		if(sprite != null && sprite.VisibleFlag) {
+			return "frame " + sprite.FrameNr;
+		}
+		if(!(c is BririvanSpriteDigitsScript)) {
+			return null;
+		}
+		string shown = "";
+		foreach(BririvanSpriteScript digit in c.gameObject.GetComponentsInChildren<BririvanSpriteScript>()) {
+			if(digit.VisibleFlag) {
+				shown += digit.FrameNr;
+			}
+		}
+		return "\"" + shown + "\"";
 	}
 
 	// Runs one typed command and returns what it prints.
 	public static string Execute(string line)
 	{
+		// A trailing "# ..." is a comment, as in the README's sessions.
+		line = Regex.Replace(line, "(^|\\s)#.*$", "");
 		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if(w.Length == 0) {
 			return "";

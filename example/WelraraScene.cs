@@ -16,6 +16,9 @@ public static class WelraraScene
 		"LrPeakWin", "LrPositiv", "LrWon"
 	};
 
+	// The start script's Mode, set as a developer sets it in the inspector (the example's --mode).
+	public static Slotgame.Mode Mode = Slotgame.Mode.NORMAL;
+
 	public static void Build()
 	{
 		GameObject cam = Obj("Main Camera", null, 0, 0, -100);
@@ -43,6 +46,7 @@ public static class WelraraScene
 		// the reels and the start script
 		GameObject slot = Obj("Slotgame", null, 0, 0);
 		BririvanSlotgameScript game = slot.AddComponent<BririvanSlotgameScript>();
+		game.Mode = Mode;
 		game.ReelCells = new BririvanSpriteScript[9];
 		for (int i = 0; i < 9; i++)
 			game.ReelCells[i] = Sprite(Obj("Cell" + i / 3 + i % 3, slot, i / 3 * 100 - 100, 80 - i % 3 * 80), 100, 80, 8);

@@ -52,17 +52,18 @@ public class SlotLogicTests
 		AssertMeter(1290, 0, State.Type.PLAYING_SLOTGAME);
 
 		// Normal play: random stops from the game's rng; every win pays three of a kind on a line,
-		// and the credits add up.
-		game.mode = Slotgame.Mode.NORMAL;
+		// every symbol of the paytable lines up, and the credits add up.
+		NewGame(Slotgame.Mode.NORMAL, 20000);
 		Slotgame.rng = new Random(5);
-		int expected = 1290, wins = 0;
-		for (int i = 0; i < 300; i++) {
+		int expected = 20000;
+		var subjects = new HashSet<string>();
+		for (int i = 0; i < 2000; i++) {
 			var result = (SlotResult)Press(Command.Type.PLAY);
 			expected -= 5;
 			foreach (Winning w in result.winnings) {
 				Assert.Equal(3, w.symbols.Count);
 				Assert.All(w.symbols, s => Assert.Equal(w.winningSubject, s));
-				wins++;
+				subjects.Add(w.winningSubject.ToString());
 			}
 			while (Slotgame.stateMachine.currentState.type == State.Type.PLAYING_BONUSGAME) {
 				Press(Command.Type.PLAY);
@@ -71,7 +72,7 @@ public class SlotLogicTests
 			Press(Command.Type.COLLECT);
 			Assert.Equal(expected, Slotgame.creditMeter.Credits);
 		}
-		Assert.True(wins > 0);
+		Assert.Equal(8, subjects.Count);
 	}
 
 	[Fact]

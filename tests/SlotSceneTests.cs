@@ -9,15 +9,10 @@ using Xunit;
 [Collection("engine")]
 public class SlotSceneTests
 {
-	// The scene with the start script's Mode set in the inspector, as a developer sets it.
+	// The scene with the start script's Mode set, as the example's --mode sets it.
 	static void Start(Slotgame.Mode mode)
 	{
-		TestHost.Start("welrara", false);
-		EngineHost.RegisterScene("welrara " + mode, () => {
-			WelraraScene.Build();
-			GameObject.Find("Slotgame").GetComponent<BririvanSlotgameScript>().Mode = mode;
-		});
-		EngineHost.LoadScene("welrara " + mode);
+		TestHost.Start("welrara", false, mode);
 		Run("wait 0.3");
 	}
 
@@ -206,6 +201,29 @@ public class SlotSceneTests
 		Assert.Matches("Ann@[^,]*@" + Slotgame.creditMeter.Credits, PlayerPrefs.GetString("welrara_HIGHSCORE"));
 		Assert.Contains("\"Ann\"", Run("dump hsItem10"));
 		Assert.DoesNotContain("HighscoreLight", Run("dump Displays&Buttons"));
+	}
+
+	[Fact]
+	public void W10_TheKiosksResetMarkSeedsTheListOnce()
+	{
+		TestHost.Start("welrara", false, Slotgame.Mode.WINTEST_LOSS);
+		string seed = PlayerPrefs.GetString("welrara_HIGHSCORE");
+		string own = seed.Replace("Ralnelix Magie@", "Ann@").Replace("@1", "@");
+		PlayerPrefs.SetString("welrara_HIGHSCORE", own);
+		PlayerPrefs.SetInt("welrara_Reset", 1);
+		EngineHost.LoadScene("welrara");
+		Run("wait 0.3");
+		Assert.Equal(seed, PlayerPrefs.GetString("welrara_HIGHSCORE"));
+		Assert.Equal(0, PlayerPrefs.GetInt("welrara_Reset", -1));
+		// 9995 credits after a spin stay below the seed's lowest score, not below the own list's.
+		Spin();
+		Assert.DoesNotContain("HighscoreLight", Run("dump Displays&Buttons"));
+		PlayerPrefs.SetString("welrara_HIGHSCORE", own);
+		EngineHost.LoadScene("welrara");
+		Run("wait 0.3");
+		Assert.Equal(own, PlayerPrefs.GetString("welrara_HIGHSCORE"));
+		Spin();
+		Assert.Contains("HighscoreLight", Run("dump Displays&Buttons"));
 	}
 
 	[Fact]

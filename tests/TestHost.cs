@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
+using welrara;
 using Xunit;
 
 [CollectionDefinition("engine", DisableParallelization = true)]
@@ -32,8 +33,11 @@ public static class TestHost
 		};
 	}
 
-	public static void Start(string scene, bool online)
+	// The slot scene's start script gets the mode as the example's --mode sets it; nothing is owned.
+	public static void Start(string scene, bool online, Slotgame.Mode mode = Slotgame.Mode.NORMAL)
 	{
+		WelraraScene.Mode = mode;
+		Store.Billing.ClearOwnedForTest();
 		if(online && msServer == null) {
 			StartServer();
 		}

@@ -6,7 +6,7 @@ using UnityEngine;
 /// one). With CountTime above zero a rising value counts up over that time while the AudioSource
 /// on this object plays at AniSoundVolume.
 /// </summary>
-public class BririvanSpriteDigitsScript : MonoBehaviour, IDumpable {
+public class BririvanSpriteDigitsScript : MonoBehaviour {
   public int DigitCount = 6;
   public int DigitWidth = 20;
   public int DigitHeight = 30;
@@ -55,11 +55,6 @@ public class BririvanSpriteDigitsScript : MonoBehaviour, IDumpable {
     foreach(BririvanSpriteScript digit in mDigits) {
       digit.FrameOffset = frameOffset;
     }
-  }
-
-  public string DumpText()
-  {
-    return mShownValue.ToString();
   }
 
   void Awake()

@@ -21,5 +21,6 @@ namespace Store {
 		}
 
 		public static void MarkOwnedForTest(string itemId) { sOwned.Add(itemId); }
+		public static void ClearOwnedForTest() { sOwned.Clear(); }
 	}
 }

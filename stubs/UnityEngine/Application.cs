@@ -8,13 +8,12 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public static string persistentDataPath { get; internal set; }
 		public static NetworkReachability internetReachability { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
@@ -109,18 +108,10 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public static int NameToLayer(string layerName)
-		{
-			foreach (KeyValuePair<int, string> l in EngineHost.msLayers)
-				if (l.Value == layerName)
-					return l.Key;
-			return -1;
-		}
-		public static string LayerToName(int layer)
-		{
-			string name;
-			return EngineHost.msLayers.TryGetValue(layer, out name) ? name : "";
-		}
+		// The project's own layer names live in its settings, which are not here: only the built-in
+		// layer 0 has a name.
+		public static int NameToLayer(string layerName) { return layerName == "Default" ? 0 : -1; }
+		public static string LayerToName(int layer) { return layer == 0 ? "Default" : ""; }
 	}
 
 	public static class SleepTimeout

@@ -98,7 +98,6 @@ namespace UnityEngine
 				MouseMessage(msMouseOver, "OnMouseExit");
 				MouseMessage(hit, "OnMouseEnter");
 			}
-			MouseMessage(hit, "OnMouseOver");
 			msMouseOver = hit;
 		}
 

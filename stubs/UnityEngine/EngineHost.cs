@@ -37,12 +37,13 @@ namespace UnityEngine
 		internal static List<KeyValuePair<string, Action>> msScenes = new List<KeyValuePair<string, Action>>();
 		internal static int msPendingLevel = -1;
 		static Dictionary<string, MethodInfo> msMethods = new Dictionary<string, MethodInfo>();
-		internal static Dictionary<int, string> msLayers = new Dictionary<int, string>();
 		static double msLastFrame;
 		static float msFixedTime;
 		static bool msEndOfFrame;
 
 		public static bool QuitRequested { get; internal set; }
+		// What the host reads off a component for Dump (such as a script's frame), or null.
+		public static Func<Component, string> DumpExtra;
 
 		public static void Reset(string persistentFolder, int screenWidth, int screenHeight, bool online)
 		{
@@ -64,7 +65,6 @@ namespace UnityEngine
 			Directory.CreateDirectory(persistentFolder);
 			Application.persistentDataPath = persistentFolder;
 			Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-			Application.loadedLevel = -1;
 			Application.loadedLevelName = "";
 			PlayerPrefs.Load();
 			Resources.msCache.Clear();
@@ -75,8 +75,6 @@ namespace UnityEngine
 		{
 			msScenes.Add(new KeyValuePair<string, Action>(name, build));
 		}
-
-		public static void SetLayerName(int layer, string name) { msLayers[layer] = name; }
 
 		public static void LoadScene(string name)
 		{
@@ -108,7 +106,6 @@ namespace UnityEngine
 			foreach (GameObject go in msObjects.ToArray())
 				if (go && go.transform.mParent == null && !go.mKeep)
 					go.DestroyNow();
-			Application.loadedLevel = level;
 			Application.loadedLevelName = msScenes[level].Key;
 			msBuilding++;
 			try {
@@ -358,10 +355,13 @@ namespace UnityEngine
 			sb.Append(new string(' ', depth * 2)).Append(go.name)
 				.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
 			foreach (Component c in go.mComponents) {
-				if (c is Renderer && ((Renderer)c).enabled)
+				if (c is Renderer && ((Renderer)c).enabled || c is UISprite && ((UISprite)c).enabled)
 					sb.Append(" renderer");
 				if (c is IDumpable && (!(c is Behaviour) || ((Behaviour)c).enabled))
 					sb.Append(" \"").Append((((IDumpable)c).DumpText() ?? "").Replace("\n", "\\n")).Append('"');
+				string extra = DumpExtra == null ? null : DumpExtra(c);
+				if (extra != null)
+					sb.Append(' ').Append(extra);
 			}
 			sb.Append('\n');
 			foreach (Transform t in go.transform.mChildren)

@@ -107,7 +107,6 @@ namespace UnityEngine
 		Vector3[] mVertices = new Vector3[0];
 		int[] mTriangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
 		public Bounds bounds;
 
 		public Vector3[] vertices
@@ -125,26 +124,13 @@ namespace UnityEngine
 
 		public void RecalculateBounds() { bounds = Bounds.Around(mVertices); }
 
-		// Each vertex gets the normalized sum of the normals of the triangles that use it.
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[mVertices.Length];
-			for (int i = 0; i + 2 < mTriangles.Length; i += 3) {
-				Vector3 a = mVertices[mTriangles[i]], b = mVertices[mTriangles[i + 1]], c = mVertices[mTriangles[i + 2]];
-				Vector3 face = Vector3.Cross(b - a, c - a);
-				for (int k = 0; k < 3; k++)
-					n[mTriangles[i + k]] += face;
-			}
-			for (int i = 0; i < n.Length; i++)
-				n[i] = n[i].normalized;
-			normals = n;
-		}
+		// Nothing is lit or drawn, so no normals are kept.
+		public void RecalculateNormals() { }
 
 		internal Mesh Copy()
 		{
 			Mesh m = (Mesh)MemberwiseClone();
 			m.uv = (Vector2[])uv.Clone();
-			m.normals = (Vector3[])normals.Clone();
 			return m;
 		}
 	}
@@ -206,7 +192,7 @@ namespace UnityEngine
 
 	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear }
+	public enum FilterMode { Bilinear }
 
 	public class Texture2D : Texture
 	{
@@ -340,7 +326,7 @@ namespace UnityEngine
 	}
 
 	public enum FontStyle { Normal }
-	public enum TextAlignment { Left, Center, Right }
+	public enum TextAlignment { Center }
 	public enum TextAnchor { MiddleCenter }
 
 	public class TextMesh : Component, IDumpable
@@ -596,7 +582,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable }
+	public enum TouchScreenKeyboardType { ASCIICapable }
 
 	// The text, done and wasCanceled come from the host (EngineHost.KeyboardType / KeyboardEnd).
 	public class TouchScreenKeyboard
@@ -626,7 +612,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SystemLanguage { English, German, Unknown }
+	public enum SystemLanguage { Unknown }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }

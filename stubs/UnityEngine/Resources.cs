@@ -74,7 +74,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string proxy = Environment.GetEnvironmentVariable("http_proxy");
 			HttpClientHandler h = new HttpClientHandler();
 			if (string.IsNullOrEmpty(proxy))
@@ -90,7 +89,6 @@ namespace UnityEngine
 			});
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return mGet.IsCompleted; } }
 		public string error
 		{

@@ -12,11 +12,13 @@ namespace welrara
 		}
 		
 		protected override List<Reel> BuildReels () {
-			// Strips of 7, 10 and 13 symbols; the three cherries in a row on each reel make a
-			// screen full of cherries, the rewin feature, possible.
+			// Strips of 10, 10 and 13 symbols, each holding every symbol of the paytable; the three
+			// cherries in a row on each reel make a screen full of cherries, the rewin feature,
+			// possible.
 			Symbol[][] strips = {
-				new Symbol[] {DTCSymbols.CHERRY,DTCSymbols.CHERRY,DTCSymbols.CHERRY,DTCSymbols.PLUM,
-					DTCSymbols.BELL,DTCSymbols.SEVEN,DTCSymbols.MERKURSUN},
+				new Symbol[] {DTCSymbols.CHERRY,DTCSymbols.CHERRY,DTCSymbols.CHERRY,DTCSymbols.LEMON,
+					DTCSymbols.PLUM,DTCSymbols.ORANGE,DTCSymbols.BELL,DTCSymbols.SEVEN,DTCSymbols.RHOMB,
+					DTCSymbols.MERKURSUN},
 				new Symbol[] {DTCSymbols.CHERRY,DTCSymbols.CHERRY,DTCSymbols.CHERRY,DTCSymbols.LEMON,
 					DTCSymbols.ORANGE,DTCSymbols.PLUM,DTCSymbols.BELL,DTCSymbols.SEVEN,DTCSymbols.MERKURSUN,
 					DTCSymbols.RHOMB},

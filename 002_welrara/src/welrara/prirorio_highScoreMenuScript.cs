@@ -104,6 +104,13 @@ namespace welrara
             {
                 writeDefaultHiScores();
             }
+            // The kiosk's "reset games" marks the game with "_Reset" = 1: the list goes back to the
+            // seed once, and the key stays so that the kiosk's button stays off.
+            if (PlayerPrefs.GetInt(Slotgame.gameName + "_Reset") == 1)
+            {
+                PlayerPrefs.SetInt(Slotgame.gameName + "_Reset", 0);
+                writeDefaultHiScores();
+            }
 
             readHiScores();
         }
