@@ -112,6 +112,11 @@ public class KioskTests
 		string box = FrontBox();
 		Assert.Contains("\"welrara Highscores\"", box);
 		Assert.Matches("\"1\\.\"\n *name [^\n]*\"Anna\"\n *date [^\n]*\"01.05.2014\"\n *pointsL [^\n]*\"234\"\n *pointsS [^\n]*\"56\"", box);
+		// A row given a short score after a long one clears its large label.
+		hiscoreItemScript first = (hiscoreItemScript) GameObject.Find("box_3").GetComponentInChildren(typeof(hiscoreItemScript));
+		Assert.Equal("234", first.pointsSpL.text);
+		first.setPoints("9");
+		Assert.Equal("", first.pointsSpL.text);
 		// The rows below the window are hidden: only the bottom arrow shows.
 		Assert.DoesNotContain("\"Jan\"", box);
 		Assert.True(Shown(box, "arrowBtm"));
@@ -207,7 +212,9 @@ public class KioskTests
 		try {
 			File.AppendAllText(feed, "\n");
 			Do("pause");
-			Assert.Contains("createBoxes", Do("resume", "wait 4"));
+			log = Do("resume", "wait 4");
+			Assert.Contains("createBoxes", log);
+			Assert.DoesNotContain("Exception", log);
 		} finally {
 			File.WriteAllBytes(feed, served);
 		}

@@ -32,7 +32,8 @@ public class hiscoreItemScript : MonoBehaviour
 			pointsSpL.text = largePts;
 			pointsSpS.text = smallPts;
 		}else{
-			// With two digits or fewer, the large label keeps whatever text it had before.
+			// With two digits or fewer, the large label is cleared.
+			pointsSpL.text = "";
 			pointsSpS.text = pts;
 		}
 		

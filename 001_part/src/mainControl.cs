@@ -603,14 +603,15 @@ public class mainControl : MonoBehaviour
 	public virtual IEnumerator Release()
 	{
 		int i;
+		stopped = true;
 		{
 			for (i = 0; i < boxList.Length; ++i)
 			{
 				UnityEngine.Object.Destroy(boxList[i].gameObject);
 			}
 		}
-		// The array is replaced with empty slots but contentsCreated keeps its values. Anything
-		// touching boxList after this, before a new level loads, will find null entries.
+		// The array is replaced with empty slots but contentsCreated keeps its values. The menu is
+		// stopped first, so nothing walks boxList before a new level loads.
 		boxList = new menuBoxScript[numBoxes];
 		yield return Resources.UnloadUnusedAssets();
 	}
