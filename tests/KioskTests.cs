@@ -86,6 +86,25 @@ public class KioskTests
 	}
 
 	[Fact]
+	public void K3_APictureThatFailedOnceIsFetchedOnTheRetryAndTheSyncEnds()
+	{
+		TestHost.Start("KIOSK", true);
+		string picture = Path.Combine(TestHost.ServerData, "games.example", "mytopgame", "gameData", "1001.png");
+		File.Move(picture, picture + ".away");
+		try {
+			Do("wait 5");
+		} finally {
+			File.Move(picture + ".away", picture);
+		}
+		string folder = Application.persistentDataPath + "/GamesInfo/";
+		Assert.False(File.Exists(folder + "1001.png"));
+		// The whole list is tried again a minute later.
+		Do("wait 62");
+		Assert.True(File.Exists(folder + "1001.png"));
+		Assert.True(File.Exists(folder + "synchronized.meta"));
+	}
+
+	[Fact]
 	public void K4_SwipeTurnsTheRingOnePageWithItsSound()
 	{
 		Start(false);

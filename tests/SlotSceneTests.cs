@@ -201,6 +201,14 @@ public class SlotSceneTests
 		Assert.Matches("Ann@[^,]*@" + Slotgame.creditMeter.Credits, PlayerPrefs.GetString("welrara_HIGHSCORE"));
 		Assert.Contains("\"Ann\"", Run("dump hsItem10"));
 		Assert.DoesNotContain("HighscoreLight", Run("dump Displays&Buttons"));
+		// Opened again with the same credits, the screen offers no second entry.
+		Run("click hsMenu_closeBTN");
+		Run("wait 1");
+		Run("click triangleBTN");
+		Run("wait 1");
+		Run("click hiscoreBTN");
+		Run("wait 1");
+		Assert.Contains("\"Ann\"", Run("dump hsItem10"));
 	}
 
 	[Fact]

@@ -73,8 +73,9 @@ public class BririvanButtonScript : BririvanOnButtonScript {
     StartCoroutine("TipCoR");
   }
   
-  void Awake()
+  protected override void Awake()
   {
+    base.Awake();
     mMemFrameOffset = FrameAni.DestSpriteScript.FrameOffset;
   }
   

@@ -15,8 +15,9 @@ public class BririvanDivideButtonScript : BririvanButtonScript {
     mEnabledFlag = enableFlag;
   }
   
-  void Awake()
+  protected override void Awake()
   {
+    base.Awake();
     Enable(true);
   }
 }

@@ -66,7 +66,7 @@ public class BririvanOnButtonScript : MonoBehaviour {
   public Vector3 SlideEnd = Vector3.zero;
   private bool mSliderAtBeginPosFlag = true;
 
-  void Awake()
+  protected virtual void Awake()
   {
     msScriptObjs.Add(this);
     mSlideBegin = transform.localPosition;

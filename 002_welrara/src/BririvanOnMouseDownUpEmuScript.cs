@@ -62,8 +62,9 @@ public class BririvanOnMouseDownUpEmuScript : MonoBehaviour
 
     if(IgnoreLayers != null) {
       foreach(string l in IgnoreLayers) {
-        // Subtracting the bit removes the layer from the mask while that bit is set.
-        mLayerMask -= 1 << (LayerMask.NameToLayer(l) & 31);
+        // Clearing the bit removes the layer; a repeated name changes nothing, and an unknown
+        // one (-1) clears bit 31, which the mask never includes.
+        mLayerMask &= ~(1 << (LayerMask.NameToLayer(l) & 31));
       }
     }
   }

@@ -97,11 +97,11 @@ public class BririvanSoundsScript:MonoBehaviour
 			msSingleton.SetAudioSrc( sndNr, audioSrc);
 	}
 
-	/// <summary>
-	/// Unlike the name overload, this does not check for an active instance.
-	/// </summary>
 	public static void SetAudioSource( int sndNr, AudioSource audioSrc)
 	{
+		if (msSingleton == null)
+			return;
+
 		msSingleton.SetAudioSrc(sndNr, audioSrc);
 	}
 
@@ -476,9 +476,8 @@ public class BririvanSoundsScript:MonoBehaviour
 		}
 
 		for( int i = 0; i < ExtAudioSources.Length; ++ i) {
-			// External sources map by index to clips. The length check reads the slot array as it
-			// stands, which SetAudioSrc may have grown.
-			if (ExtAudioSources[i] != null && i < SndClips.Length && i < mAudioSources.Length)
+			// External sources map by index to clips; SetAudioSrc grows the slot array as needed.
+			if (ExtAudioSources[i] != null && i < SndClips.Length)
 				SetAudioSrc( i, ExtAudioSources[i]);
 		}
 
@@ -504,7 +503,7 @@ public class BririvanSoundsScript:MonoBehaviour
 
 		// Marked as user-owned, so switching sets or replacing it never destroys it; its current
 		// volume becomes the local volume.
-		AudioSrcClass newAudioSrc = new AudioSrcClass( audioSrc, audioSrc.volume, true);
+		AudioSrcClass newAudioSrc = new AudioSrcClass( audioSrc, audioSrc.volume, true, mMasterVolume);
 		audioSrc.clip = SndClips[sndNr];
 
 		mAudioSources[sndNr] = newAudioSrc;
@@ -525,7 +524,7 @@ public class BririvanSoundsScript:MonoBehaviour
 		// Add AudioSrc if not existing:
 		if (audioSrc == null && addNewFlag == true) {
 			audioSrc = new AudioSrcClass (
-				gameObject.AddComponent<AudioSource> (), 1f, false);
+				gameObject.AddComponent<AudioSource> (), 1f, false, mMasterVolume);
 			audioSrc.mAudioSrc.clip = SndClips [sndNr];
 			audioSrc.mAudioSrc.playOnAwake = false;
 			mAudioSources [sndNr] = audioSrc;
@@ -598,8 +597,11 @@ public class BririvanSoundsScript:MonoBehaviour
 
 	void OnDestroy()
 	{
-		msSoundsScriptNameList.Remove(Name);
-		msSoundsScriptLanguageList.Remove(Language);
+		// A duplicate rejected in Awake leaves the registered instance's entries alone.
+		if (msSoundsScriptNameList.ContainsKey(Name) && msSoundsScriptNameList[Name] == this)
+			msSoundsScriptNameList.Remove(Name);
+		if (msSoundsScriptLanguageList.ContainsKey(Language) && msSoundsScriptLanguageList[Language] == this)
+			msSoundsScriptLanguageList.Remove(Language);
 
 		if (msSingleton == this)
 			msSingleton = null;
@@ -637,13 +639,12 @@ public class BririvanSoundsScript:MonoBehaviour
 
 		internal float mFadeTime;
 
-		internal AudioSrcClass( AudioSource audioSrc, float localVolume, bool userAudioSourceFlag)
+		internal AudioSrcClass( AudioSource audioSrc, float localVolume, bool userAudioSourceFlag, float masterVolume)
 		{
 			mAudioSrc = audioSrc;
 			mLocalVolume = localVolume;
-			// Reads the master volume of the active instance, so one must exist when this is
-			// built.
-			mVolume = localVolume * BririvanSoundsScript.msSingleton.mMasterVolume;
+			// Uses the master volume of the set that owns the source.
+			mVolume = localVolume * masterVolume;
 			mUserAudioSourceFlag = userAudioSourceFlag;
 
 			mFadeCoRId = 0;

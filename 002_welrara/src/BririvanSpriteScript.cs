@@ -588,6 +588,9 @@ public class BririvanSpriteScript : MonoBehaviour
 			}
 			
 			mMesh.vertices=mVertices;
+			// The vertices are unrotated again, so a billboard is rotated anew at its next update.
+			mMemCamPosition=Vector3.zero;
+			mMemCamAngle=Vector3.zero;
 			mMesh.triangles=tris;
 			mMesh.RecalculateNormals();
 			mMesh.RecalculateBounds();

@@ -292,14 +292,17 @@ public class BririvanTextScript : MonoBehaviour
 	{
 		msScriptObjs.Remove(this);
 
+		// A supplied optional material is shared, so only a material made here is destroyed.
 		if(Application.isPlaying == true)
 		{
-			Destroy(mFontMaterial);
+			if(mFontMaterialIsOptionalFlag == false)
+				Destroy(mFontMaterial);
 			Destroy(TextObj);
 		}
 		else
 		{
-			DestroyImmediate(mFontMaterial);
+			if(mFontMaterialIsOptionalFlag == false)
+				DestroyImmediate(mFontMaterial);
 			DestroyImmediate(TextObj);
 		}
 

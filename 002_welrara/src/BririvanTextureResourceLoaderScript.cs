@@ -43,7 +43,7 @@ public class BririvanTextureResourceLoaderScript : MonoBehaviour {
 		// Load may have skipped or failed, so there can be nothing to release.
 		if (mTexture == null) return;
 
-		AssociatedMaterial.SetTexture(TextureName, null);
+		if (AssociatedMaterial != null) AssociatedMaterial.SetTexture(TextureName, null);
 		Resources.UnloadAsset(mTexture);
 		mTexture = null;
 	 }

@@ -247,7 +247,7 @@ public class BririvanTransformAnimationScript : MonoBehaviour {
 
   void FixedUpdate () {
 	 if (UpdateType == EnumUpdateType.UT_FIXED) {
-		float dtime = IgnoreTimeScaleFlag == false ? Time.smoothDeltaTime
+		float dtime = IgnoreTimeScaleFlag == false ? Time.fixedDeltaTime
 		  : Time.realtimeSinceStartup-mLastRealTime;
 		UpdateSub(dtime);
 		mLastRealTime = Time.realtimeSinceStartup;
@@ -334,10 +334,10 @@ public class BririvanTransformAnimationScript : MonoBehaviour {
 		  mSpringTime += dtime;
 		  float amp;
 		  float newPosition = CalcSpring(out amp); 
-		  // Past the limit, the oscillation restarts at its peak: phase pi/2 makes sin 1 at time
-		  // 0. The decay is recomputed for the time that remains.
+		  // Past the limit, the oscillation restarts at its peak on the side it crossed: phase pi/2
+		  // makes sin 1 at time 0. The decay is recomputed for the time that remains.
 		  if (Mathf.Abs(newPosition) > SpringLimitAmp) {
-			 mSpringMaxAmp = SpringLimitAmp*Mathf.Sign(SpringMaxAmp);
+			 mSpringMaxAmp = SpringLimitAmp*Mathf.Sign(newPosition);
 			 mSpringDuration = CalcSpringDuration(SpringDuration-mSpringTime, mSpringMaxAmp);
 			 mSpringPhase = 0.5f*Mathf.PI;
 			 mSpringTime = 0;
@@ -366,7 +366,7 @@ public class BririvanTransformAnimationScript : MonoBehaviour {
 		  else
 			 mNewPosition = TransformObj.position;
 
-		  if (mIsMovingFlag) {
+		  if (mIsMovingFlag && dtime > 0) {
 			 mCurLinearVelocity = Vector3.Distance(mNewPosition, mOldPosition)/dtime;
 		  } else {
 			 mCurLinearVelocity = 0;

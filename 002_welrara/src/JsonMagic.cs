@@ -144,7 +144,7 @@ public class JsonMagic : MonoBehaviour {
   string DecodeHtmlChars(string source)
   {
 	 // Turns decimal entities into characters, for example "A&#38;B" into "A&B". A piece with no
-	 // ';' keeps its "&#".
+	 // ';', or not a decimal number before it, keeps its "&#".
 	 string[] split = source.Split(new string[] { "&#"}, StringSplitOptions.None);
 
 	 for (int i=1; i < split.Length; i++)
@@ -163,6 +163,7 @@ public class JsonMagic : MonoBehaviour {
 		}
 		catch 
 		{
+		  split[i] = "&#" + split[i];
 		}
 	 }
 

@@ -211,6 +211,7 @@ public class KioskGamesInfoScript : MonoBehaviour {
 		}
 		
 		request = (HttpWebRequest) HttpWebRequest.Create(serverFile);
+		request.Timeout = timeout;
 		request.KeepAlive = false;
 		request.Credentials = new NetworkCredential(username, password);
 		request.Method = WebRequestMethods.Http.Get;
@@ -235,7 +236,10 @@ public class KioskGamesInfoScript : MonoBehaviour {
 			try 
 			{
 				//Genramos el fichero y lo grabamos en la direccion especificada
-				System.IO.File.WriteAllBytes(localFileName , binaryReadStream.ReadBytes(localFileLength));
+				// Written beside the file and then moved over it, so a reader never sees a partly
+				// written file.
+				System.IO.File.WriteAllBytes(localFileName + ".part", binaryReadStream.ReadBytes(localFileLength));
+				System.IO.File.Move(localFileName + ".part", localFileName, true);
 				// The ".meta" is written only after the data, so a failed write never leaves a
 				// timestamp claiming a file that isn't there.
 				System.IO.File.WriteAllText(localFileName + ".meta",localFileDateTime.ToString());
@@ -328,6 +332,7 @@ public class KioskGamesInfoScript : MonoBehaviour {
 		bool erroFlag = false;
 		while (true)
 		{
+			erroFlag = false;
 			foreach (string gameId in mCsvListId.Keys)
 			{
 				if (mStopServerSyncThreadFlag) 
@@ -339,7 +344,8 @@ public class KioskGamesInfoScript : MonoBehaviour {
 			if (erroFlag) 
 			{
 				// After any failed picture, waits 600 × 100 ms = 60 s, then retries the whole
-				// list; files already current return SSR_NOCHANGES cheaply.
+				// list; files already current return SSR_NOCHANGES cheaply. A retry without
+				// failures ends the loop.
 				for (int t = 0; t < 600; t++) 
 				{
 					Thread.Sleep(100);

@@ -346,7 +346,7 @@ public class KioskTransformAnimationScript : MonoBehaviour
 	{
 		if (this.UpdateType == KioskTransformAnimationScript.EnumUpdateType.UT_FIXED)
 		{
-			this.UpdateSub((!this.IgnoreTimeScaleFlag) ? Time.smoothDeltaTime : (Time.realtimeSinceStartup - this.mLastRealTime));
+			this.UpdateSub((!this.IgnoreTimeScaleFlag) ? Time.fixedDeltaTime : (Time.realtimeSinceStartup - this.mLastRealTime));
 			this.mLastRealTime = Time.realtimeSinceStartup;
 		}
 	}
@@ -459,10 +459,10 @@ public class KioskTransformAnimationScript : MonoBehaviour
 				float num3 = this.CalcSpring(out num2);
 				// When the displacement exceeds the limit, the envelope restarts at the limit.
 				// Phase pi/2 makes the sine start at its peak, which matches num3. The sign comes
-				// from SpringMaxAmp.
+				// from the side the displacement crossed.
 				if (Mathf.Abs(num3) > this.SpringLimitAmp)
 				{
-					this.mSpringMaxAmp = this.SpringLimitAmp * Mathf.Sign(this.SpringMaxAmp);
+					this.mSpringMaxAmp = this.SpringLimitAmp * Mathf.Sign(num3);
 					this.mSpringDuration = this.CalcSpringDuration(this.SpringDuration - this.mSpringTime, this.mSpringMaxAmp);
 					this.mSpringPhase = 1.57079637f;
 					this.mSpringTime = 0f;
@@ -499,7 +499,7 @@ public class KioskTransformAnimationScript : MonoBehaviour
 				{
 					this.mNewPosition = this.TransformObj.position;
 				}
-				if (this.mIsMovingFlag)
+				if (this.mIsMovingFlag && dtime > 0f)
 				{
 					this.mCurLinearVelocity = Vector3.Distance(this.mNewPosition, this.mOldPosition) / dtime;
 				}

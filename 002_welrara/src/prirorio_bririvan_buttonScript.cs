@@ -9,8 +9,9 @@ using UnityEngine;
 public class prirorio_bririvan_buttonScript : BririvanOnButtonScript
 {
     // Use this for initialization
-    void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         OnButtonObj.Clear();
         OnButtonObj.Add(GameObject.Find("Displays&Buttons"));
         Lock(true, false);

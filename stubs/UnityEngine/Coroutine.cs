@@ -38,6 +38,7 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1;
+		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get { return (float)EngineHost.msClock.Elapsed.TotalSeconds; } }
 	}
 }

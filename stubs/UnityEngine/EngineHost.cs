@@ -151,7 +151,7 @@ namespace UnityEngine
 			Time.smoothDeltaTime = Time.frameCount == 1 ? Time.deltaTime : Time.smoothDeltaTime + (Time.deltaTime - Time.smoothDeltaTime) * 0.2f;
 
 			List<MonoBehaviour> all = Behaviours();
-			for (msFixedTime += Time.deltaTime; msFixedTime >= 0.02f; msFixedTime -= 0.02f)
+			for (msFixedTime += Time.deltaTime; msFixedTime >= Time.fixedDeltaTime; msFixedTime -= Time.fixedDeltaTime)
 				foreach (MonoBehaviour mb in all)
 					if (mb.mLive && mb.mStarted)
 						Call(mb, "FixedUpdate");

@@ -24,7 +24,10 @@ public class CardScript : MonoBehaviour {
 	
 	public void Set(Card.CSuit suit, Card.CRank rank, bool showCardFlag)
 	{
-		// Throws KeyNotFoundException if Awake has not filled the suit list yet.
+		// The suit shown before is hidden first. Throws KeyNotFoundException if Awake has not
+		// filled the suit list yet.
+		if (mCurrentCard != null)
+			mCurrentCard.VisibleFlag = false;
 		mCurrentCard =  mSuitList[suit];
 		// The frame index equals the CRank enum value.
 		mCurrentCard.FrameNr = (int)rank;

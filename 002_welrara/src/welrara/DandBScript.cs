@@ -328,8 +328,10 @@ void OnDropDownMenuOpen(bool openFlag)
 	} else {
 		LightActiveButtons();
 	}
-	// Forwarded without requiring a receiver, so the message object may ignore menu state changes.
-	ButtonMsgRecvObj.SendMessage("OnDropDownMenuOpen", openFlag, SendMessageOptions.DontRequireReceiver);
+	// Forwarded without requiring a receiver, so the message object may ignore menu state changes;
+	// with no message object nothing is forwarded.
+	if (ButtonMsgRecvObj != null)
+		ButtonMsgRecvObj.SendMessage("OnDropDownMenuOpen", openFlag, SendMessageOptions.DontRequireReceiver);
 }
 
 

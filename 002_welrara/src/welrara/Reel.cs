@@ -35,7 +35,7 @@ namespace welrara {
 		
 		public override string ToString ()
 		{
-			return string.Format("[Reel: id={0}, symbols={1}]", id, symbols);
+			return string.Format("[Reel: id={0}, symbols={1}]", id, string.Join(", ", (object[])symbols));
 		}
 
 	}

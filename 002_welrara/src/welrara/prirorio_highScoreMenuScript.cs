@@ -83,6 +83,10 @@ namespace welrara
         /// by sortScores and read by writeHiScores.
         /// </summary>
         private int foundRank;
+        /// <summary>
+        /// The credits this screen saved last, or -1. The same credits are not offered again.
+        /// </summary>
+        private int mSavedCredits = -1;
         public bool showingEnlist;
         public bool showingFacebook;
         private int loaderCounter;
@@ -486,6 +490,7 @@ namespace welrara
                 "," + scoreList[5] + "," + scoreList[6] + "," + scoreList[7] + "," + scoreList[8] + "," +
                 scoreList[9]);
             msLastWrittenScore = Slotgame.creditMeter.Credits;
+            mSavedCredits = Slotgame.creditMeter.Credits;
             // Tells the OnNewScoreAddedObj object about the saved credits. SendMessage needs a
             // receiver for "OnNewScoreAdded" on that object.
             OnNewScoreAddedObj.SendMessage("OnNewScoreAdded", Slotgame.creditMeter.Credits);
@@ -562,7 +567,7 @@ namespace welrara
             foundRank = checkRank();
             ArrayList aSortContainer = new ArrayList();
             print("your rank is " + foundRank);
-            if (foundRank < 10)
+            if (foundRank < 10 && Slotgame.creditMeter.Credits != mSavedCredits)
             {
                 enableEintragenBTN();
                 string aDate = DateTime.Now.ToString("dd.MM.yyyy");
@@ -622,7 +627,8 @@ namespace welrara
             }
             else
             {
-                // Below the tenth entry, so the entry button is shown disabled.
+                // Below the tenth entry, or these credits are saved already, so the entry button is
+                // shown disabled.
                 disableEintragenBTN();
             }
         }

@@ -83,7 +83,7 @@ public class prirorio_takeScreenShot : MonoBehaviour {
     // UI panels are hidden so they do not appear in the screenshot. An existing texture is reused
     // unless a new shot is requested.
     if(mBackground == null || newScreenshotFlag) {
-	 		guiCam.enabled = true;
+	 		guiCam.enabled = false;
 			GameObject.Find("UI DropDown").GetComponent<prirorio_highScoreMenuScript>().SendMessage("disableFaceplate");
 			mDropDownPanel.SetActiveRecursively(false);
 			mFbMenuWindowPanel.SetActiveRecursively(false);
