@@ -1,4 +1,4 @@
-// The kiosk's games (job K9 and the game part of K6) through the KIOSK scene as the example program
+// The kiosk's games through the KIOSK scene as the example program
 // builds it: download behind its dialog, load through LOADER into the slot game and back, the sold
 // game kept locked by the store, delete behind its dialog.
 using System;
@@ -39,7 +39,7 @@ public class KioskGamesTests
 	}
 
 	[Fact]
-	public void K9_DownloadThenLoadThroughLoaderAndBackByMenu()
+	public void DownloadThenLoadThroughLoaderAndBackByMenu()
 	{
 		StartAtGames();
 		Do("click games_0", "wait 1");
@@ -60,7 +60,7 @@ public class KioskGamesTests
 	}
 
 	[Fact]
-	public void K9_DamagedBundleIsThrownAwayAndTheKioskReloaded()
+	public void DamagedBundleIsThrownAwayAndTheKioskReloaded()
 	{
 		StartAtGames();
 		Downloaded();
@@ -73,7 +73,7 @@ public class KioskGamesTests
 	}
 
 	[Fact]
-	public void K6_SoldGameAsksTheStoreAndStaysLocked()
+	public void SoldGameAsksTheStoreAndStaysLocked()
 	{
 		StartAtGames();
 		string log = Do("click games_1", "wait 1");
@@ -88,7 +88,7 @@ public class KioskGamesTests
 	}
 
 	[Fact]
-	public void K9_HoldingADownloadedGameDeletesItBehindItsDialog()
+	public void HoldingADownloadedGameDeletesItBehindItsDialog()
 	{
 		StartAtGames();
 		Do("hold games_0 1", "wait 1");

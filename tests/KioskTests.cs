@@ -1,4 +1,4 @@
-// The kiosk menu (jobs K1-K8, K10, K11) through the KIOSK scene as the example program builds it,
+// The kiosk menu through the KIOSK scene as the example program builds it,
 // driven by the program's typed commands; online runs go through the server stand-in.
 using System;
 using System.IO;
@@ -43,7 +43,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K1_OfflineBuildsSixBoxesAndShowsNoConnectionOnNewsAndGallery()
+	public void OfflineBuildsSixBoxesAndShowsNoConnectionOnNewsAndGallery()
 	{
 		string log = Start(false);
 		Assert.Contains("no connection!", log);
@@ -64,7 +64,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K2_K3_OnlineFillsNewsGalleryAndGamesCatalogue()
+	public void OnlineFillsNewsGalleryAndGamesCatalogue()
 	{
 		string log = Start(true);
 		Assert.Contains("createBoxes dynamic", log);
@@ -86,7 +86,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K3_APictureThatFailedOnceIsFetchedOnTheRetryAndTheSyncEnds()
+	public void APictureThatFailedOnceIsFetchedOnTheRetryAndTheSyncEnds()
 	{
 		TestHost.Start("KIOSK", true);
 		string picture = Path.Combine(TestHost.ServerData, "games.example", "mytopgame", "gameData", "1001.png");
@@ -105,7 +105,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K4_SwipeTurnsTheRingOnePageWithItsSound()
+	public void SwipeTurnsTheRingOnePageWithItsSound()
 	{
 		Start(false);
 		Assert.Contains("\"GALERIE\"", FrontBox());
@@ -120,7 +120,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K5_K7_HighscoresBoxScrollsWithItsArrows()
+	public void HighscoresBoxScrollsWithItsArrows()
 	{
 		TestHost.Start("KIOSK", false);
 		PlayerPrefs.SetString("welrara_HIGHSCORE", "Anna@01.05.2014@23456,Ben@02.05.2014@9,Cem@03.05.2014@8,Dora@04.05.2014@7,Eva@05.05.2014@6,"
@@ -152,7 +152,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K6_InformationPageOpensWithItsLinkAndCloses()
+	public void InformationPageOpensWithItsLinkAndCloses()
 	{
 		Start(false);
 		Swipe(5);
@@ -174,7 +174,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K6_NewsDetailNewsLinkAndVideoOpen()
+	public void NewsDetailNewsLinkAndVideoOpen()
 	{
 		Start(true);
 		Assert.Contains("OpenURL: http://news-feed.example/feed/videos/welrara.mp4", Do("click galerie_0", "wait 1"));
@@ -188,7 +188,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K8_SettingsAreSavedWhenLeavingAndKeptAfterARestart()
+	public void SettingsAreSavedWhenLeavingAndKeptAfterARestart()
 	{
 		Start(false);
 		Do("click settingsBTN", "wait 1.5");
@@ -212,7 +212,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K10_MenuKeyPauseResumeAndEscape()
+	public void MenuKeyPauseResumeAndEscape()
 	{
 		Start(true);
 		Do("key Menu", "wait 1.5");
@@ -243,7 +243,7 @@ public class KioskTests
 	}
 
 	[Fact]
-	public void K11_FacebookButtonOpensThePage()
+	public void FacebookButtonOpensThePage()
 	{
 		Start(false);
 		Assert.Contains("OpenURL: http://www.facebook.com/ralnelix.magie", Do("click FacebookBTN"));

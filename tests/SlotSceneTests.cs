@@ -1,4 +1,4 @@
-// Jobs W1-W14: the slot game scene as the example program builds it, driven by typed commands.
+// The slot game scene as the example program builds it, driven by typed commands.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -38,7 +38,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W1_StartsThroughTheLoaderAndShowsCreditsAndStake()
+	public void StartsThroughTheLoaderAndShowsCreditsAndStake()
 	{
 		TestHost.Start("LOADER", false);
 		Run("wait 1");
@@ -49,7 +49,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W2_SpinBooksTheStakeDrawsTheReelsAndShowsTheWin()
+	public void SpinBooksTheStakeDrawsTheReelsAndShowsTheWin()
 	{
 		Start(Slotgame.Mode.WINTEST_WIN);
 		Spin();
@@ -62,7 +62,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W3_LeftStepsTheStakeAndRightTakesTheMaxStake()
+	public void LeftStepsTheStakeAndRightTakesTheMaxStake()
 	{
 		TestHost.Start("welrara", false);
 		Spin("Left");
@@ -74,7 +74,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W4_FiveLineWinsOfOneSymbolPlayTheRewinRounds()
+	public void FiveLineWinsOfOneSymbolPlayTheRewinRounds()
 	{
 		Start(Slotgame.Mode.WINTEST_FEATURE);
 		Run("click Start");
@@ -88,7 +88,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W5_AfterAWinCollectOrChooseAGamble()
+	public void AfterAWinCollectOrChooseAGamble()
 	{
 		Start(Slotgame.Mode.WINTEST_WIN);
 		Spin();
@@ -108,7 +108,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W6_BlackRedGambleWithColourDivideAndCollect()
+	public void BlackRedGambleWithColourDivideAndCollect()
 	{
 		Start(Slotgame.Mode.WINTEST_WIN);
 		Spin();
@@ -129,7 +129,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W7_LadderGambleStepsAndCollects()
+	public void LadderGambleStepsAndCollects()
 	{
 		Start(Slotgame.Mode.WINTEST_WIN);
 		Spin();
@@ -148,7 +148,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W8_AutostartAndAutostartUntilWinning()
+	public void AutostartAndAutostartUntilWinning()
 	{
 		Start(Slotgame.Mode.WINTEST_LOSS);
 		Run("click Autostart");
@@ -165,7 +165,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W9_DropDownMenuPaytableAndBackToTheKiosk()
+	public void DropDownMenuPaytableAndBackToTheKiosk()
 	{
 		TestHost.Start("welrara", false);
 		Run("click triangleBTN");
@@ -184,7 +184,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W10_HighscoreEntryWithTheTouchKeyboard()
+	public void HighscoreEntryWithTheTouchKeyboard()
 	{
 		Start(Slotgame.Mode.WINTEST_WIN);
 		Spin();
@@ -212,7 +212,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W10_TheKiosksResetMarkSeedsTheListOnce()
+	public void TheKiosksResetMarkSeedsTheListOnce()
 	{
 		TestHost.Start("welrara", false, Slotgame.Mode.WINTEST_LOSS);
 		string seed = PlayerPrefs.GetString("welrara_HIGHSCORE");
@@ -235,7 +235,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W11_ShareAScreenshotAfterLoggingIn()
+	public void ShareAScreenshotAfterLoggingIn()
 	{
 		TestHost.Start("welrara", false);
 		Run("click triangleBTN");
@@ -251,7 +251,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W12_TheSoundSetPlaysTheClipsByName()
+	public void TheSoundSetPlaysTheClipsByName()
 	{
 		TestHost.Start("welrara", false);
 		Run("click Autostart");
@@ -264,7 +264,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W13_TheLossWintestPaysNothing()
+	public void TheLossWintestPaysNothing()
 	{
 		Start(Slotgame.Mode.WINTEST_LOSS);
 		Spin();
@@ -275,7 +275,7 @@ public class SlotSceneTests
 	}
 
 	[Fact]
-	public void W14_TrackerEventsOfTheGame()
+	public void TrackerEventsOfTheGame()
 	{
 		TestHost.Start("welrara", false);
 		string text = TestHost.Log("pause", "resume", "key Escape", "wait 0.3");
