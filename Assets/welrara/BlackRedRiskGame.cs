@@ -82,25 +82,25 @@ namespace welrara
 				throw new Exception("BlackRedRiskGame is not initialized!");
 			}
 			BlackRedResult result;
-			int winningOdds;
+			int lossOdds;
 		    if(this.slotgame.mode == Slotgame.Mode.WINTEST_WIN) {
-		        winningOdds = 0;
+		        lossOdds = 0;
 		    } else if(this.slotgame.mode == Slotgame.Mode.WINTEST_LOSS) {
-		        winningOdds = 10000;
+		        lossOdds = 10000;
 		    } else {
 				// The loss chance is 1 minus stake/nextWinSum. A normal doubling, 100 to 200,
 				// gives 0.5, which is 5000 out of 10000. Once the win is capped, say a stake of
 				// 5000 against 14000, the ratio is 0.357 and the loss chance is 6428.
 				var inverseOverWinSumRatio = 1f - ((float)this.currentStake / (float)this.currentResult.nextWinSum);
-				winningOdds = (int)(10000f*inverseOverWinSumRatio);
+				lossOdds = (int)(10000f*inverseOverWinSumRatio);
 			}
 			
 			int randomNumber = this.NextRandom(10000);
 			Card.CColor color;
 			bool willWin;
-			// Winning odds here is the loss threshold: a draw below it loses, so 0 forces a win
+			// Loss odds here are the loss threshold: a draw below them loses, so 0 forces a win
 			// and 10000 forces a loss.
-			if(randomNumber < winningOdds) { // player looses the game
+			if(randomNumber < lossOdds) { // player looses the game
 				color = this.betColor == Card.CColor.RED ? Card.CColor.BLACK : Card.CColor.RED;
 				willWin = false;
 			} else { // player wins the game
@@ -168,8 +168,7 @@ namespace welrara
 				return roundDivResult;
 			}
 			if(rest != 0) { 
-				var intermediate = nominator - rest;
-				return (int)(intermediate/2);
+				return (nominator - rest)/2;
 			} 
 			return -1; // will never be executed
 		}
@@ -184,14 +183,14 @@ namespace welrara
 			// The stake splits into a banked part and a part kept in play. For example, 30 banks
 			// 20 and plays on with 10.
 			var stakeLeftover = GetDivideLeftover(currentStake);
-			var stake = currentStake - stakeLeftover;
-			var winSum = currentStake - stake;
+			var winSum = currentStake - stakeLeftover;
+			var nextStake = currentStake - winSum;
 		    var dividedResult = BlackRedResult.CreateResult(blackRedRound,
-				stake,
 				winSum,
-				this.DeternmineWinSum(winSum),
+				nextStake,
+				this.DeternmineWinSum(nextStake),
 				this.displayedHand.Cards, BlackRedResult.BlackRedState.DIVIDE);
-			this.currentStake = winSum;
+			this.currentStake = nextStake;
 			this.currentResult = dividedResult;
 			this.betColor = Card.CColor.JOKER;
 			return dividedResult;
