@@ -173,17 +173,17 @@ public class KioskTransformAnimationScript : MonoBehaviour
 		{
 			// Only one axis changes. The other two stay at the current position, in local or world
 			// space per UseLocalPositionFlag.
-			Vector3 vector;
+			Vector3 target;
 			if (this.UseLocalPositionFlag)
 			{
-				vector = this.TransformObj.localPosition;
+				target = this.TransformObj.localPosition;
 			}
 			else
 			{
-				vector = this.TransformObj.position;
+				target = this.TransformObj.position;
 			}
-			vector.x = value;
-			this.MoveTo = vector;
+			target.x = value;
+			this.MoveTo = target;
 		}
 	}
 
@@ -195,17 +195,17 @@ public class KioskTransformAnimationScript : MonoBehaviour
 		}
 		set
 		{
-			Vector3 vector;
+			Vector3 target;
 			if (this.UseLocalPositionFlag)
 			{
-				vector = this.TransformObj.localPosition;
+				target = this.TransformObj.localPosition;
 			}
 			else
 			{
-				vector = this.TransformObj.position;
+				target = this.TransformObj.position;
 			}
-			vector.y = value;
-			this.MoveTo = vector;
+			target.y = value;
+			this.MoveTo = target;
 		}
 	}
 
@@ -217,17 +217,17 @@ public class KioskTransformAnimationScript : MonoBehaviour
 		}
 		set
 		{
-			Vector3 vector;
+			Vector3 target;
 			if (this.UseLocalPositionFlag)
 			{
-				vector = this.TransformObj.localPosition;
+				target = this.TransformObj.localPosition;
 			}
 			else
 			{
-				vector = this.TransformObj.position;
+				target = this.TransformObj.position;
 			}
-			vector.z = value;
-			this.MoveTo = vector;
+			target.z = value;
+			this.MoveTo = target;
 		}
 	}
 
@@ -298,15 +298,15 @@ public class KioskTransformAnimationScript : MonoBehaviour
 
 	public void SetRemainingDtime(Vector3 startPosition, Vector3 curPosition, Vector3 endPosition)
 	{
-		float num = Vector3.Distance(startPosition, endPosition);
-		if (num > 0f)
+		float totalDistance = Vector3.Distance(startPosition, endPosition);
+		if (totalDistance > 0f)
 		{
 			// This is the fraction of the path still ahead. With start-to-end 10 and
 			// start-to-current 4, it is 0.6 of this frame's delta.
-			float num2 = (num - Vector3.Distance(startPosition, curPosition)) / num;
-			if (num2 <= 1f)
+			float remainingFraction = (totalDistance - Vector3.Distance(startPosition, curPosition)) / totalDistance;
+			if (remainingFraction <= 1f)
 			{
-				this.SetRemainingDtime(num2 * Time.smoothDeltaTime);
+				this.SetRemainingDtime(remainingFraction * Time.smoothDeltaTime);
 			}
 		}
 	}
@@ -416,15 +416,15 @@ public class KioskTransformAnimationScript : MonoBehaviour
 				{
 					this.mCurLinearVelocity = this.LinearVelocity;
 				}
-				float num = this.mCurLinearVelocity * dtime;
+				float stepDistance = this.mCurLinearVelocity * dtime;
 				this.mOldPosition = this.mCurPosition;
-				Vector3 vector = this.mMoveTo - this.mCurPosition;
-				vector = vector.normalized * num;
-				this.mNewPosition = this.mCurPosition + vector;
+				Vector3 step = this.mMoveTo - this.mCurPosition;
+				step = step.normalized * stepDistance;
+				this.mNewPosition = this.mCurPosition + step;
 				// If this step would reach or pass the target, snap to it and keep the unused
 				// time. For example, 0.5 left with a step of 2 leaves (2-0.5)/2 = 0.75 of dtime. A
 				// stop handler that starts a new move consumes that time.
-				if (Vector3.Distance(this.mMoveTo, this.mCurPosition) > num)
+				if (Vector3.Distance(this.mMoveTo, this.mCurPosition) > stepDistance)
 				{
 					if (this.UseLocalPositionFlag)
 					{
@@ -437,9 +437,9 @@ public class KioskTransformAnimationScript : MonoBehaviour
 				}
 				else
 				{
-					if (num > 0f)
+					if (stepDistance > 0f)
 					{
-						this.mRemainingDtime = (num - Vector3.Distance(this.mMoveTo, this.mCurPosition)) / num * dtime;
+						this.mRemainingDtime = (stepDistance - Vector3.Distance(this.mMoveTo, this.mCurPosition)) / stepDistance * dtime;
 					}
 					if (this.UseLocalPositionFlag)
 					{
@@ -455,18 +455,18 @@ public class KioskTransformAnimationScript : MonoBehaviour
 			if (this.mMoveType == KioskTransformAnimationScript.EnumMoveType.MT_SPRING)
 			{
 				this.mSpringTime += dtime;
-				float num2;
-				float num3 = this.CalcSpring(out num2);
+				float amp;
+				float displacement = this.CalcSpring(out amp);
 				// When the displacement exceeds the limit, the envelope restarts at the limit.
-				// Phase pi/2 makes the sine start at its peak, which matches num3. The sign comes
+				// Phase pi/2 makes the sine start at its peak, which matches displacement. The sign comes
 				// from the side the displacement crossed.
-				if (Mathf.Abs(num3) > this.SpringLimitAmp)
+				if (Mathf.Abs(displacement) > this.SpringLimitAmp)
 				{
-					this.mSpringMaxAmp = this.SpringLimitAmp * Mathf.Sign(num3);
+					this.mSpringMaxAmp = this.SpringLimitAmp * Mathf.Sign(displacement);
 					this.mSpringDuration = this.CalcSpringDuration(this.SpringDuration - this.mSpringTime, this.mSpringMaxAmp);
 					this.mSpringPhase = 1.57079637f;
 					this.mSpringTime = 0f;
-					num3 = this.mSpringMaxAmp;
+					displacement = this.mSpringMaxAmp;
 				}
 				if (this.UseLocalPositionFlag)
 				{
@@ -482,13 +482,13 @@ public class KioskTransformAnimationScript : MonoBehaviour
 				this.TransformObj.localPosition -= this.mSpringPosition;
 				// The stop test uses the envelope, not the sine value. The old offset is already
 				// removed, so the object ends at its base position.
-				if (Mathf.Abs(num2) < this.SpringMinAmp)
+				if (Mathf.Abs(amp) < this.SpringMinAmp)
 				{
 					this.mIsMovingFlag = false;
 				}
 				else
 				{
-					this.mSpringPosition = num3 * this.mSpringDirection;
+					this.mSpringPosition = displacement * this.mSpringDirection;
 					this.TransformObj.localPosition += this.mSpringPosition;
 				}
 				if (this.UseLocalPositionFlag)
@@ -528,7 +528,7 @@ public class KioskTransformAnimationScript : MonoBehaviour
 		this.mIsMovingFlag = true;
 		this.mSpringTime = 0f;
 		// Degrees to radians.
-		this.mSpringPhase = this.SpringPhase * 0.0174532924f;
+		this.mSpringPhase = this.SpringPhase * Mathf.Deg2Rad;
 		this.mSpringMaxAmp = this.SpringMaxAmp;
 		this.SpringLimitAmp = Mathf.Abs(this.SpringLimitAmp);
 		this.mSpringDuration = this.CalcSpringDuration(this.SpringDuration, this.SpringMaxAmp);
@@ -548,8 +548,7 @@ public class KioskTransformAnimationScript : MonoBehaviour
 		// duration of 1, it is 5 at t = 0.5 and 0.25 at t = 1.
 		amp = this.mSpringMaxAmp * Mathf.Exp(-this.mSpringTime / this.mSpringDuration);
 		// mSpringFreq is in cycles per second.
-		float result = amp * Mathf.Sin(this.mSpringFreq * this.mSpringTime * 2f * 3.14159274f + this.mSpringPhase);
-		return result;
+		return amp * Mathf.Sin(this.mSpringFreq * this.mSpringTime * 2f * Mathf.PI + this.mSpringPhase);
 	}
 
 	/// <summary>
@@ -563,7 +562,6 @@ public class KioskTransformAnimationScript : MonoBehaviour
 		{
 			return 0f;
 		}
-		float result = -requestedDuration / Mathf.Log(this.SpringMinAmp / Mathf.Abs(springMaxAmp));
-		return result;
+		return -requestedDuration / Mathf.Log(this.SpringMinAmp / Mathf.Abs(springMaxAmp));
 	}
 }
