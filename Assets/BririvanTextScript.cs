@@ -12,9 +12,9 @@ public class BririvanTextScript : MonoBehaviour
 	
 	static public void ResetAllTexts()
 	{
-		foreach(BririvanTextScript obj in msScriptObjs)
+		foreach(BririvanTextScript scriptObj in msScriptObjs)
 		{
-			obj.ResetText();
+			scriptObj.ResetText();
 		}
 	}
 	

@@ -88,14 +88,14 @@ public class JsonMagic : MonoBehaviour {
 		  video.id 		= int.Parse(json.GetValue(i,"id"));
 		  video.title 	= json.GetValue(i, "title");
 
-		  string text = json.GetValue(i, "content");
+		  string content = json.GetValue(i, "content");
 		  // The first HTML comment holds the thumbnail and the rest of the content is the video
 		  // path. For example, "<!-- a.jpg --> v.mp4" gives "a.jpg" and "v.mp4".
 		  string regex = "<!--*(.*?)-->";
-		  MatchCollection matchList = Regex.Matches(text, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+		  MatchCollection matchList = Regex.Matches(content, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		  if (matchList.Count > 0) {
 			 string thumbPath = matchList[0].ToString().Replace("<!--", string.Empty).Replace("-->", string.Empty);
-			 string videoPath = text.Replace(matchList[0].ToString(), string.Empty);
+			 string videoPath = content.Replace(matchList[0].ToString(), string.Empty);
 			 video.thumbPath = thumbPath.Trim();
 			 video.videoPath	= videoPath.Trim();
 		  }
@@ -118,9 +118,7 @@ public class JsonMagic : MonoBehaviour {
 	 MatchCollection matchList = Regex.Matches(text, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 	 if (matchList.Count > 0) {
 		string imgTag =  matchList[0].ToString();
-		Regex regexSrc = new Regex("src=\"(.*)\"");
-		Match m = regexSrc.Match(imgTag);
-		return m.Groups[1].ToString();
+		return new Regex("src=\"(.*)\"").Match(imgTag).Groups[1].ToString();
 	 }
 	 return null;
   }
@@ -137,8 +135,7 @@ public class JsonMagic : MonoBehaviour {
   
   string RemoveBetween(string s, char begin, char end)
   {
-	 Regex regex = new Regex(string.Format("\\{0}.*?\\{1}", begin, end));
-	 return regex.Replace(s, string.Empty);
+	 return new Regex(string.Format("\\{0}.*?\\{1}", begin, end)).Replace(s, string.Empty);
   }
 
   string DecodeHtmlChars(string source)
@@ -158,8 +155,7 @@ public class JsonMagic : MonoBehaviour {
 
 		try
 		{
-		  int result = Convert.ToInt32(digit, 10); 
-		  split[i] = (((char)result).ToString()) + split[i].Substring(p+1);
+		  split[i] = (((char)Convert.ToInt32(digit, 10)).ToString()) + split[i].Substring(p+1);
 		}
 		catch 
 		{

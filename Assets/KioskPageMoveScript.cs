@@ -699,14 +699,14 @@ public class KioskPageMoveScript : MonoBehaviour
 	//------------------------------------------------------------------------
 	public void StopAll()
 	{
-		bool flag = AllowSubColliderFlag;
+		bool memAllowSubColliderFlag = AllowSubColliderFlag;
 		AllowSubColliderFlag = false;
 		// A synthetic press and release ends any drag or glide. The coroutine sets the pressed
 		// flag before its first yield, so OnMouseUp sees it. Turning off sub-collider forwarding
 		// keeps this from sending a tap to the item below.
 		OnMouseDown();
 		OnMouseUp();
-		AllowSubColliderFlag = flag;
+		AllowSubColliderFlag = memAllowSubColliderFlag;
 	}
 
 	//------------------------------------------------------------------------
@@ -822,9 +822,9 @@ public class KioskPageMoveScript : MonoBehaviour
 	public bool HoldButtonFlag {
 		get {
 			// Reading this clears it, so each hold is reported once.
-			bool flag = mHoldButtonFlag;
+			bool holdButtonFlag = mHoldButtonFlag;
 			mHoldButtonFlag = false;
-			return flag;
+			return holdButtonFlag;
 		}
 	}
 
@@ -832,9 +832,9 @@ public class KioskPageMoveScript : MonoBehaviour
 	public bool UpButtonFlag {
 		get {
 			// Reading this clears it, so each tap is reported once.
-			bool flag = mUpButtonFlag;
+			bool upButtonFlag = mUpButtonFlag;
 			mUpButtonFlag = false;
-			return flag;
+			return upButtonFlag;
 		}
 	}
 #endregion //public_function

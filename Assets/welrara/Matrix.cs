@@ -85,11 +85,11 @@ namespace welrara
 		
 		public string Serialize() {
 			String serializedString = string.Empty;
-			foreach (List<Symbol> symbol in symbolMatrix) {
+			foreach (List<Symbol> reel in symbolMatrix) {
 				serializedString += "[";
 				// Writes only the first visibleHeight symbols of each reel; a shorter reel throws.
 				for (int i = 0; i < visibleHeight; i++) {
-					serializedString += symbol[i].ToString() + " ";
+					serializedString += reel[i].ToString() + " ";
 				}
 				// Drops the trailing space before the reel is closed.
 				serializedString = serializedString.Remove(serializedString.Length - 1);
