@@ -153,7 +153,7 @@ namespace welrara {
 			BririvanSoundsScript.Play("BrRgLoop", true);
 			
 			BlackRedResult br_result = Slotgame.blackRedRiskGame.currentResult;
-			mPeakDigits.Value = 14000L;
+			mPeakDigits.Value = BlackRedRiskGame.PEAK_SUM;
 			mWinDigits.Value = br_result.nextWinSum;
 			mStakeDigits.Value = Slotgame.creditMeter.Winning;
 			

@@ -125,7 +125,7 @@ namespace welrara
 			LadderResult result = new LadderResult();
 			result.currentLevel = LadderRiskGame.PEAK_LEVEL;
 			// A fixed value, not read from LEVELS.
-			result.currentValue = 14000;
+			result.currentValue = RiskGame.PEAK_VALUE;
 			result.ladderRound = ladderRound;
 			result.ladderState = LadderResult.LadderState.PEAK;
 			result.progress = LadderResult.ProgressType.RAISED_TO_PEAK;
