@@ -91,7 +91,7 @@ public class BririvanSpriteScript : MonoBehaviour
 	
 	public static BririvanSpriteScript Find(string name)
 	{
-		GameObject obj=(GameObject)GameObject.Find(name);
+		GameObject obj=GameObject.Find(name);
 		
 		return BririvanSpriteScript.Find(obj);
 	}
@@ -371,7 +371,7 @@ public class BririvanSpriteScript : MonoBehaviour
 			meshFilter=(MeshFilter)(GetComponent(typeof(MeshFilter)));
 			if(meshFilter == null)
 			{
-				meshFilter=(MeshFilter)(this.gameObject.AddComponent<MeshFilter>());
+				meshFilter=this.gameObject.AddComponent<MeshFilter>();
 			}
 			
 			// In play mode meshFilter.mesh hands back an instance owned by this object; in the

@@ -47,7 +47,6 @@ public class StateMachineBuilder
 		ladderRiskState.AddCommands(new Command(Command.Type.COLLECT,Command.Button.START));
 		ladderRiskState.AddCommands(new Command(Command.Type.DIVIDE_RISK, Command.Button.SOFTKEY));
 		
-		StateMachine machine = StateMachine.getInstance(initialState,new State[]{initialState,baseGameState,freegameState,bonusgameState,chooseRiskState,blackRedRiskState,ladderRiskState});
-		return machine;
+		return StateMachine.getInstance(initialState,new State[]{initialState,baseGameState,freegameState,bonusgameState,chooseRiskState,blackRedRiskState,ladderRiskState});
 	}
 }

@@ -488,18 +488,18 @@ public class mainControl : MonoBehaviour
 								if (quest.type == "normal")
 									grpCon.createTeaserBox(	"news", 
 													j, 
-													quest.title as string, 
-													quest.excerpt as string, 
-													quest.imagePath as string,
-													false, quest.permaLink as string, "");
+													quest.title, 
+													quest.excerpt, 
+													quest.imagePath,
+													false, quest.permaLink, "");
 								else if	(quest.type == "external")
 									grpCon.createTeaserBox(	"news", 
 													j, 
-													quest.title as string, 
+													quest.title, 
 													"", 
-													quest.thumbPath as string,
+													quest.thumbPath,
 													true, 
-													quest.permaLink as string, 
+													quest.permaLink, 
 													"");
 								j++;
 							}
@@ -554,10 +554,10 @@ public class mainControl : MonoBehaviour
 								}
 								grpCon.createTeaserBox(	"galerie", 
 												j, 
-												quest.title as string, 
+												quest.title, 
 												"", 
-												quest.thumbPath as string,
-												false, quest.videoPath as string, "");
+												quest.thumbPath,
+												false, quest.videoPath, "");
 								j++;
 							}
 							contentsCreated[i] = true;
@@ -676,7 +676,7 @@ public class mainControl : MonoBehaviour
 			infoN.permaLink = dataRdr.dataArray[numBase+3].ToString();
 							
 			detailGUICon.textMode = true;
-			detailGUICon.createContent(infoN as News);
+			detailGUICon.createContent(infoN);
 			settingsBox.GetComponent("menuBoxSettingsScript").SendMessage("showHideSettingsButtons", "none");
 			yield return new WaitForSeconds(.3f);
 			detailGUICon.showView();

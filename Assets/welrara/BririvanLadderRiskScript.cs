@@ -347,7 +347,7 @@ public class BririvanLadderRiskScript : MonoBehaviour
 		// level.
 		for (int count = 0; count < LadderRiskGame.LEVELS.GetLength(0); ++count)
 		{
-		  GameObject lrs = GameObject.Instantiate(LadderRiskSegment) as GameObject;
+		  GameObject lrs = GameObject.Instantiate(LadderRiskSegment);
 		  
 		  LadderRiskSegmentScript lrsScript = lrs.GetComponent<LadderRiskSegmentScript>();
 		  
@@ -476,7 +476,7 @@ public class BririvanLadderRiskScript : MonoBehaviour
         break;
       }
       
-      GameObject clone = GameObject.Instantiate(LadderRiskFireworks) as GameObject;
+      GameObject clone = GameObject.Instantiate(LadderRiskFireworks);
       clone.transform.parent = this.transform;
       // X is a random integer in -150..149; Y is offset by this object's own local y so fireworks
       // appear at a fixed screen band.

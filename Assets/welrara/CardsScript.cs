@@ -65,7 +65,7 @@ namespace welrara {
 		/// afterwards.
 		/// </summary>
 		private CardScript InstantiateCard(Card card, bool showFlag) {
-			GameObject card_gameobject = (GameObject)GameObject.Instantiate(CardPrefab);
+			GameObject card_gameobject = GameObject.Instantiate(CardPrefab);
 			card_gameobject.transform.parent = transform;
 			
 			CardScript cs = card_gameobject.GetComponent<CardScript>();

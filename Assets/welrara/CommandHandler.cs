@@ -93,7 +93,7 @@ namespace welrara
             Result result = this.ladderRiskGame.Initialize(creditMeter.Winning);
             var ladderResult = (LadderResult) result;
             // An INIT result sits between two levels, so there is no single level to divide from.
-            if((int) ladderResult.ladderState == (int) LadderResult.LadderState.INITIAL) {
+            if(ladderResult.ladderState == LadderResult.LadderState.INITIAL) {
                 stateMachine.GetCommandByType(Command.Type.DIVIDE_RISK).Deactivate();
             } else if(!this.ladderRiskGame.IsDividePossible()) {
                 stateMachine.GetCommandByType(Command.Type.DIVIDE_RISK).Deactivate();

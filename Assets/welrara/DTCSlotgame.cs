@@ -19,8 +19,7 @@ namespace welrara
 
         protected override CreditMeter InstanciateCreditMeter () {
             int[] availableStakeValues = { 0, 5, 10, 20, 50, 100, 200 };
-            CreditMeter meter = CreditMeter.getInstance(availableStakeValues, this.unlimitedMoney, this.initialCredits);
-            return meter;
+            return CreditMeter.getInstance(availableStakeValues, this.unlimitedMoney, this.initialCredits);
         }
 
         protected internal override bool HasTriggeredBonusgame(SlotResult result) {

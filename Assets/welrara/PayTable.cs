@@ -20,8 +20,7 @@ namespace welrara
 		/// Throws ArgumentException when no group holds the symbol.
 		/// </summary>
 		public int GetOdds(Symbol symbol, int occurrence) {
-			PayGroup pg = GetPayGroupFor(symbol);
-			return pg.GetOdds(occurrence);
+			return GetPayGroupFor(symbol).GetOdds(occurrence);
 		}
 		
 		/// <summary>

@@ -209,12 +209,10 @@ namespace welrara
         /// </summary>
         public void showFacePlate(string mod)
         {
-            var aComponentsInChildren = coverGroup.GetComponentsInChildren<Collider>();
-            var aB = aComponentsInChildren;
-            for (int i = 0; i < aB.Length; i++)
+            var aColliders = coverGroup.GetComponentsInChildren<Collider>();
+            for (int i = 0; i < aColliders.Length; i++)
             {
-                var aCollider = aB[i];
-                aCollider.enabled = true;
+                aColliders[i].enabled = true;
             }
 
             switch (mod)
@@ -311,12 +309,10 @@ namespace welrara
                             "easeInOutCubic"
                         }));
             showingEnlist = false;
-            var aComponentsInChildren = coverGroup.GetComponentsInChildren<Collider>();
-            var aB = aComponentsInChildren;
-            for (int i = 0; i < aB.Length; i++)
+            var aColliders = coverGroup.GetComponentsInChildren<Collider>();
+            for (int i = 0; i < aColliders.Length; i++)
             {
-                var aCollider = aB[i];
-                aCollider.enabled = false;
+                aColliders[i].enabled = false;
             }
         }
 
@@ -330,12 +326,10 @@ namespace welrara
             Vector3 aPos = coverGroup.transform.localPosition;
             aPos.y = -290;
             coverGroup.transform.localPosition = aPos;
-            var aComponentsInChildren = coverGroup.GetComponentsInChildren<Collider>();
-            var aB = aComponentsInChildren;
-            for (int i = 0; i < aB.Length; i++)
+            var aColliders = coverGroup.GetComponentsInChildren<Collider>();
+            for (int i = 0; i < aColliders.Length; i++)
             {
-                var aCollider = aB[i];
-                aCollider.enabled = false;
+                aColliders[i].enabled = false;
             }
         }
 

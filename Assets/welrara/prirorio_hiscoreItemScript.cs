@@ -37,8 +37,7 @@ namespace welrara
             if (pts.Length > 2)
             {
                 rest = pts.Substring(pts.Length - 2);
-                var val = pts.Substring(0, pts.Length - 2);
-                pointsSpL.text = val;
+                pointsSpL.text = pts.Substring(0, pts.Length - 2);
                 pointsSpS.text = rest;
             }
             else
@@ -58,7 +57,7 @@ namespace welrara
             {
                 // The rank label is optional on a row, so it is only recoloured when it is
                 // assigned.
-                if ((bool)rankSP)
+                if (rankSP)
                 {
                     rankSP.color = Color.white;
                 }
@@ -71,7 +70,7 @@ namespace welrara
             }
             else
             {
-                if ((bool)rankSP)
+                if (rankSP)
                 {
                     rankSP.color = Color.black;
                 }
