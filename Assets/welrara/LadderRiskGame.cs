@@ -86,22 +86,22 @@ namespace welrara
 					}
 				}
 			} else {
-				var winningOdds = 5000;
+				var lossOdds = 5000;
 			    if(slotgame.mode == Slotgame.Mode.WINTEST_WIN) {
-			        winningOdds = 0;
+			        lossOdds = 0;
 			    } else if(slotgame.mode == Slotgame.Mode.WINTEST_LOSS) {
-			        winningOdds = 10000;
+			        lossOdds = 10000;
 			    }else if(this.currentResult.ladderState == LadderResult.LadderState.INITIAL) {
 					// Position of the stake between the two neighbouring levels. For a stake of 20
 					// between 15 and 30 it is 0.333, so the chance of falling is 6666.
 					var relativeAlternatingStakeDiff = (float)(this.currentStake - this.currentResult.alternatingLowerValue) /
 					                                    (float)(this.currentResult.alternatingHigherValue - this.currentResult.alternatingLowerValue);
 					var inverseRelativeAlternatingStakeDiff = 1f - relativeAlternatingStakeDiff;
-					winningOdds = (int)(10000f*inverseRelativeAlternatingStakeDiff);
+					lossOdds = (int)(10000f*inverseRelativeAlternatingStakeDiff);
 				}
 				// Below the threshold means moving to the lower level, so odds of 0 force a rise
 				// and 10000 force a fall.
-				if(randomNumber < winningOdds) {
+				if(randomNumber < lossOdds) {
 					destinatedLevelId = this.currentResult.alternatingLowerLevel;
 				} else {
 					destinatedLevelId = this.currentResult.alternatingHigherLevel;
